@@ -1,0 +1,127 @@
+using System;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Lormenix.VolumeCalculator.Controls;
+using Lormenix.VolumeCalculator.ViewModels;
+
+namespace Lormenix.VolumeCalculator.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class CalculatorPage : ContentPage
+	{
+		public CalculatorPage ()
+		{
+			// The view is built before the view model exists. Its bindings name properties only
+			// and resolve once BindingContext is assigned below.
+			InitializeComponent ();
+
+			// The view model gets this page's Navigation so its commands can open the products and
+			// settings pages.
+			BindingContext = new CalculatorViewModel(Navigation);
+		}
+
+		/// <summary>
+		/// Builds the whole view in code. The child order in the final StackLayout is the order the
+		/// user makes the choices.
+		/// </summary>
+		private void InitializeComponent ()
+		{
+			var settingsItem = new ToolbarItem { Text = "Settings" };
+			settingsItem.SetBinding(MenuItem.CommandProperty, nameof(CalculatorViewModel.ViewSettingsCommand));
+			ToolbarItems.Add(settingsItem);
+
+			var applicationsPicker = new Picker();
+			applicationsPicker.SetBinding(Picker.ItemsSourceProperty, nameof(CalculatorViewModel.Applications));
+			applicationsPicker.SetBinding(Picker.SelectedItemProperty, nameof(CalculatorViewModel.SelectedApplication));
+			ApplicationsLabel = new Label { Text = "Application" };
+			ApplicationsFrame = new CustomFrame { Content = applicationsPicker };
+
+			var anchorTypesPicker = new Picker();
+			anchorTypesPicker.SetBinding(Picker.ItemsSourceProperty, nameof(CalculatorViewModel.AnchorTypes));
+			anchorTypesPicker.SetBinding(Picker.SelectedItemProperty, nameof(CalculatorViewModel.SelectedAnchorType));
+			anchorTypesPicker.SetBinding(VisualElement.IsEnabledProperty, nameof(CalculatorViewModel.AnchorTypesEnabled));
+			AnchorTypesLabel = new Label { Text = "Anchor Type" };
+			AnchorTypesFrame = new CustomFrame { Content = anchorTypesPicker };
+
+			var anchorsPicker = new Picker();
+			anchorsPicker.SetBinding(Picker.ItemsSourceProperty, nameof(CalculatorViewModel.Anchors));
+			anchorsPicker.SetBinding(Picker.SelectedItemProperty, nameof(CalculatorViewModel.SelectedAnchor));
+			AnchorsLabel = new Label { Text = "Anchor" };
+			AnchorsFrame = new CustomFrame { Content = anchorsPicker };
+
+			var drillDiametersPicker = new Picker();
+			drillDiametersPicker.SetBinding(Picker.ItemsSourceProperty, nameof(CalculatorViewModel.DrillDiameters));
+			drillDiametersPicker.SetBinding(Picker.SelectedItemProperty, nameof(CalculatorViewModel.SelectedDrillDiameter));
+			drillDiametersPicker.SetBinding(VisualElement.IsEnabledProperty, nameof(CalculatorViewModel.DrillDiametersEnabled));
+			DrillDiameterLabel = new Label { Text = "Drill Diameter" };
+			DrillDiametersFrame = new CustomFrame { Content = drillDiametersPicker };
+
+			var embedmentDepthEntry = new Entry { Keyboard = Keyboard.Numeric };
+			// The entry binds to the string form while the slider binds to the numeric
+			// EmbedmentDepth. The view model has to keep the two in step, and both are switched by
+			// the same enabled flag.
+			embedmentDepthEntry.SetBinding(Entry.TextProperty, nameof(CalculatorViewModel.EmbedmentDepthStr));
+			embedmentDepthEntry.SetBinding(VisualElement.IsEnabledProperty, nameof(CalculatorViewModel.EmbedmentDepthEnabled));
+			var embedmentDepthSlider = new Slider();
+			embedmentDepthSlider.SetBinding(Slider.ValueProperty, nameof(CalculatorViewModel.EmbedmentDepth));
+			// A Xamarin.Forms Slider throws when Minimum is not below Maximum, so the view model
+			// must keep MinEmbedmentDepth below MaxEmbedmentDepth after every change.
+			embedmentDepthSlider.SetBinding(Slider.MinimumProperty, nameof(CalculatorViewModel.MinEmbedmentDepth));
+			embedmentDepthSlider.SetBinding(Slider.MaximumProperty, nameof(CalculatorViewModel.MaxEmbedmentDepth));
+			embedmentDepthSlider.SetBinding(VisualElement.IsEnabledProperty, nameof(CalculatorViewModel.EmbedmentDepthEnabled));
+			EmbedmentDepthLabel = new Label { Text = "Embedment Depth" };
+			EmbedmentDepthFrame = new CustomFrame
+			{
+				Content = new StackLayout { Children = { embedmentDepthEntry, embedmentDepthSlider } }
+			};
+
+			var quantityEntry = new Entry { Keyboard = Keyboard.Numeric };
+			// Unlike embedment depth, quantity binds straight to Entry.Text with no string
+			// property in between.
+			quantityEntry.SetBinding(Entry.TextProperty, nameof(CalculatorViewModel.Quantity));
+			QuantityLabel = new Label { Text = "Quantity" };
+			QuantityFrame = new CustomFrame { Content = quantityEntry };
+
+			var wasteFactorValueLabel = new Label();
+			wasteFactorValueLabel.SetBinding(Label.TextProperty, nameof(CalculatorViewModel.WasteFactor));
+			var wasteFactorSlider = new Slider();
+			// No range is set here, so the slider keeps the Slider default of 0 to 1. The label
+			// beside it shows the raw value, such as 0.25.
+			wasteFactorSlider.SetBinding(Slider.ValueProperty, nameof(CalculatorViewModel.WasteFactor));
+			WasteFactorLabel = new Label { Text = "Waste Factor" };
+			WasteFactorFrame = new CustomFrame
+			{
+				Content = new StackLayout { Children = { wasteFactorValueLabel, wasteFactorSlider } }
+			};
+
+			var viewProductsButton = new Button { Text = "View Products" };
+			viewProductsButton.SetBinding(Button.CommandProperty, nameof(CalculatorViewModel.ViewProductsCommand));
+
+			Content = new ScrollView
+			{
+				Content = new StackLayout
+				{
+					Children =
+					{
+						ApplicationsLabel,
+						ApplicationsFrame,
+						AnchorTypesLabel,
+						AnchorTypesFrame,
+						AnchorsLabel,
+						AnchorsFrame,
+						DrillDiameterLabel,
+						DrillDiametersFrame,
+						EmbedmentDepthLabel,
+						EmbedmentDepthFrame,
+						QuantityLabel,
+						QuantityFrame,
+						WasteFactorLabel,
+						WasteFactorFrame,
+						viewProductsButton
+					}
+				}
+			};
+		}
+	}
+}
