@@ -4,6 +4,7 @@ using System.Linq;
 using Microsoft.AppCenter.Analytics;
 using Lormenix.VolumeCalculator.Models;
 using Lormenix.VolumeCalculator.Models.Enums;
+using Lormenix.VolumeCalculator.Services.Caching;
 using Lormenix.VolumeCalculator.Services.DataServices;
 
 namespace Lormenix.VolumeCalculator.Services

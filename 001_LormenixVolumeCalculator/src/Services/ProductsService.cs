@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using Lormenix.VolumeCalculator.DTOs;
 using Lormenix.VolumeCalculator.Models;
+using Lormenix.VolumeCalculator.Services.Caching;
 using Lormenix.VolumeCalculator.Services.DataServices;
 
 namespace Lormenix.VolumeCalculator.Services

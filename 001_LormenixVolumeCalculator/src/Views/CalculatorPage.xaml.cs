@@ -4,21 +4,39 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Lormenix.VolumeCalculator.Controls;
 using Lormenix.VolumeCalculator.ViewModels;
+using Ninject;
 
 namespace Lormenix.VolumeCalculator.Views
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class CalculatorPage : ContentPage
 	{
+		private readonly CalculatorViewModel _viewModel;
+
+		private Label ApplicationsLabel, AnchorTypesLabel, AnchorsLabel, DrillDiameterLabel, EmbedmentDepthLabel, QuantityLabel, WasteFactorLabel;
+		private CustomFrame ApplicationsFrame, AnchorTypesFrame, AnchorsFrame, DrillDiametersFrame, EmbedmentDepthFrame, QuantityFrame, WasteFactorFrame;
+
 		public CalculatorPage ()
 		{
 			// The view is built before the view model exists. Its bindings name properties only
 			// and resolve once BindingContext is assigned below.
 			InitializeComponent ();
 
-			// The view model gets this page's Navigation so its commands can open the products and
-			// settings pages.
-			BindingContext = new CalculatorViewModel(Navigation);
+			// The view model comes from the app's kernel, which hands it the services; its commands
+			// navigate through Shell.
+			BindingContext = _viewModel = ((App)Application.Current).Kernel.Get<CalculatorViewModel>();
+		}
+
+		protected override void OnAppearing ()
+		{
+			base.OnAppearing();
+			_viewModel.OnAppearing();
+		}
+
+		protected override void OnDisappearing ()
+		{
+			base.OnDisappearing();
+			_viewModel.OnDisappearing();
 		}
 
 		/// <summary>

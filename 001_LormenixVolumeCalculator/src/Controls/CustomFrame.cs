@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Lormenix.VolumeCalculator.Controls
+{
+    public class CustomFrame : Frame
+    {
+    }
+}

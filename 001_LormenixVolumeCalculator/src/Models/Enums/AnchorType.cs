@@ -1,0 +1,8 @@
+namespace Lormenix.VolumeCalculator.Models.Enums
+{
+    public enum AnchorType
+    {
+        Rebar,
+        ThreadedRod
+    }
+}

@@ -1,0 +1,10 @@
+namespace Lormenix.VolumeCalculator.Models.Enums
+{
+    public enum ApplicationType
+    {
+        Concrete,
+        HollowMasonry,
+        PIR,
+        SolidMasonry
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Lormenix.VolumeCalculator.Services.DataServices
+{
+    public interface IDataService<T> : IObservable<T>
+    {
+        void Refresh();
+    }
+}

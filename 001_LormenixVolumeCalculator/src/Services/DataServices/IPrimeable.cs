@@ -1,0 +1,7 @@
+namespace Lormenix.VolumeCalculator.Services.DataServices
+{
+    public interface IPrimeable
+    {
+        void Prime();
+    }
+}

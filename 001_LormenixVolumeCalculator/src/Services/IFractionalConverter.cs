@@ -1,0 +1,7 @@
+namespace Lormenix.VolumeCalculator.Services
+{
+    public interface IFractionalConverter
+    {
+        string ToFraction(double value, int denominator);
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Xunit;
+
+// Xamarin.Forms and the stand-ins keep static state: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Lormenix.VolumeCalculator.Tests
+{
+    internal static class TestSetup
+    {
+        /// <summary>
+        /// Preferences, the blob cache and the cache directory go to a new folder, not the user's.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void CleanDataFolder() => NewDataFolder();
+
+        internal static string NewDataFolder()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "lormenix-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
+            return folder;
+        }
+    }
+}
