@@ -23,6 +23,18 @@ namespace Lormenix.VolumeCalculator.Tests
             Screen = Take();
         }
 
+        /// <summary>
+        /// A first start from a clean data folder, the licence accepted.
+        /// </summary>
+        public static PhoneSession Accepted()
+        {
+            TestSetup.NewDataFolder();
+            var phone = new PhoneSession();
+            phone.Run("wait 3");
+            phone.Run("tap", "button: Accept");
+            return phone;
+        }
+
         public string Run(string command)
         {
             _phone.Run(command);
@@ -30,11 +42,13 @@ namespace Lormenix.VolumeCalculator.Tests
         }
 
         /// <summary>
-        /// Runs a command on the numbered view whose line holds the given text.
+        /// Runs a command on the numbered view whose line holds the given text, or on the one that
+        /// many lines below it.
         /// </summary>
-        public string Run(string verb, string lineText, string argument = "")
+        public string Run(string verb, string lineText, string argument = "", int below = 0)
         {
-            var line = Screen.Split('\n').First(x => x.Contains(lineText));
+            var lines = Screen.Split('\n').ToList();
+            var line = lines[lines.FindIndex(x => x.Contains(lineText)) + below];
             return Run($"{verb} {line.Split('.')[0].Trim()} {argument}");
         }
 

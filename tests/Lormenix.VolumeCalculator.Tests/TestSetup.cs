@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using Lormenix.VolumeCalculator.IoC;
+using Lormenix.VolumeCalculator.Services.DataServices;
+using Ninject;
 using Xunit;
 
 // Xamarin.Forms and the stand-ins keep static state: one test at a time.
@@ -22,6 +25,19 @@ namespace Lormenix.VolumeCalculator.Tests
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
             return folder;
+        }
+
+        /// <summary>
+        /// The app's services, primed from the bundled data as App.OnStart primes them.
+        /// </summary>
+        internal static IKernel PrimedKernel()
+        {
+            var kernel = new StandardKernel(new CommonModule());
+            kernel.Get<ICountriesDataService>().Prime();
+            kernel.Get<IApprovalsDataService>().Prime();
+            kernel.Get<IProductsDataService>().Prime();
+            kernel.Get<IProductDescriptionsDataService>().Prime();
+            return kernel;
         }
     }
 }

@@ -49,26 +49,26 @@ namespace Lormenix.VolumeCalculator.Views
 			settingsItem.SetBinding(MenuItem.CommandProperty, nameof(CalculatorViewModel.ViewSettingsCommand));
 			ToolbarItems.Add(settingsItem);
 
-			var applicationsPicker = new Picker();
+			var applicationsPicker = new Picker { ItemDisplayBinding = new Binding("DisplayName") };
 			applicationsPicker.SetBinding(Picker.ItemsSourceProperty, nameof(CalculatorViewModel.Applications));
 			applicationsPicker.SetBinding(Picker.SelectedItemProperty, nameof(CalculatorViewModel.SelectedApplication));
 			ApplicationsLabel = new Label { Text = "Application" };
 			ApplicationsFrame = new CustomFrame { Content = applicationsPicker };
 
-			var anchorTypesPicker = new Picker();
+			var anchorTypesPicker = new Picker { ItemDisplayBinding = new Binding("DisplayName") };
 			anchorTypesPicker.SetBinding(Picker.ItemsSourceProperty, nameof(CalculatorViewModel.AnchorTypes));
 			anchorTypesPicker.SetBinding(Picker.SelectedItemProperty, nameof(CalculatorViewModel.SelectedAnchorType));
 			anchorTypesPicker.SetBinding(VisualElement.IsEnabledProperty, nameof(CalculatorViewModel.AnchorTypesEnabled));
 			AnchorTypesLabel = new Label { Text = "Anchor Type" };
 			AnchorTypesFrame = new CustomFrame { Content = anchorTypesPicker };
 
-			var anchorsPicker = new Picker();
+			var anchorsPicker = new Picker { ItemDisplayBinding = new Binding("DisplayName") };
 			anchorsPicker.SetBinding(Picker.ItemsSourceProperty, nameof(CalculatorViewModel.Anchors));
 			anchorsPicker.SetBinding(Picker.SelectedItemProperty, nameof(CalculatorViewModel.SelectedAnchor));
 			AnchorsLabel = new Label { Text = "Anchor" };
 			AnchorsFrame = new CustomFrame { Content = anchorsPicker };
 
-			var drillDiametersPicker = new Picker();
+			var drillDiametersPicker = new Picker { ItemDisplayBinding = new Binding("DisplayName") };
 			drillDiametersPicker.SetBinding(Picker.ItemsSourceProperty, nameof(CalculatorViewModel.DrillDiameters));
 			drillDiametersPicker.SetBinding(Picker.SelectedItemProperty, nameof(CalculatorViewModel.SelectedDrillDiameter));
 			drillDiametersPicker.SetBinding(VisualElement.IsEnabledProperty, nameof(CalculatorViewModel.DrillDiametersEnabled));
@@ -103,9 +103,9 @@ namespace Lormenix.VolumeCalculator.Views
 
 			var wasteFactorValueLabel = new Label();
 			wasteFactorValueLabel.SetBinding(Label.TextProperty, nameof(CalculatorViewModel.WasteFactor));
-			var wasteFactorSlider = new Slider();
-			// No range is set here, so the slider keeps the Slider default of 0 to 1. The label
-			// beside it shows the raw value, such as 0.25.
+			// The waste factor is a percentage, 0 to 100, as the view model works in; the label beside
+			// the slider shows it, such as 15.
+			var wasteFactorSlider = new Slider { Maximum = 100 };
 			wasteFactorSlider.SetBinding(Slider.ValueProperty, nameof(CalculatorViewModel.WasteFactor));
 			WasteFactorLabel = new Label { Text = "Waste Factor" };
 			WasteFactorFrame = new CustomFrame
