@@ -1,7 +1,6 @@
 // Stand-in for the phone: starts the launcher activity of the app's Android head, is its screen
 // (prints the page on top as text) and its touch (typed commands).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;

@@ -13,8 +13,20 @@ namespace Lormenix.VolumeCalculator.Views
 	{
 		private readonly CalculatorViewModel _viewModel;
 
-		private Label ApplicationsLabel, AnchorTypesLabel, AnchorsLabel, DrillDiameterLabel, EmbedmentDepthLabel, QuantityLabel, WasteFactorLabel;
-		private CustomFrame ApplicationsFrame, AnchorTypesFrame, AnchorsFrame, DrillDiametersFrame, EmbedmentDepthFrame, QuantityFrame, WasteFactorFrame;
+		private Label ApplicationsLabel;
+		private CustomFrame ApplicationsFrame;
+		private Label AnchorTypesLabel;
+		private CustomFrame AnchorTypesFrame;
+		private Label AnchorsLabel;
+		private CustomFrame AnchorsFrame;
+		private Label DrillDiameterLabel;
+		private CustomFrame DrillDiametersFrame;
+		private Label EmbedmentDepthLabel;
+		private CustomFrame EmbedmentDepthFrame;
+		private Label QuantityLabel;
+		private CustomFrame QuantityFrame;
+		private Label WasteFactorLabel;
+		private CustomFrame WasteFactorFrame;
 
 		public CalculatorPage ()
 		{
