@@ -1,8 +1,11 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Web;
 using Lormenix.VolumeCalculator.Models.Enums;
 using Lormenix.VolumeCalculator.Services;
+using Lormenix.VolumeCalculator.ViewModels;
+using Newtonsoft.Json;
 using Ninject;
 using Xunit;
 
@@ -50,6 +53,18 @@ namespace Lormenix.VolumeCalculator.Tests
             Assert.Equal(Math.PI * 36 * 60 * 1.2 / 1000, result.AnchorML, 9);
             Assert.Equal(new[] { ("GB", 410, 3), ("GB", 300, 4) },
                 result.Items.Select(x => (x.Product.CountryIsoCode, x.Product.VolumeML, x.RequiredQuantity)));
+        }
+
+        [Fact]
+        public void ProductsPageShowsItsFirstResultInTheQuerysUnit()
+        {
+            var viewModel = TestSetup.PrimedKernel().Get<ProductsViewModel>();
+            viewModel.OnAppearing();
+            viewModel.SearchQuery = HttpUtility.UrlEncode(JsonConvert.SerializeObject(GBQuery()));
+
+            viewModel.LoadItemsCommand.Execute(null);
+
+            Assert.Equal(("8.14", "ml"), (viewModel.AnchorVolume, viewModel.AnchorVolumeLbl));
         }
 
         [Fact]

@@ -27,7 +27,7 @@ namespace Lormenix.VolumeCalculator.Tests
             phone.Run("type", "label: Quantity", "10", below: 1);
             var products = phone.Run("tap", "button: View Products");
             Assert.Contains("label: 7/16\n", products);
-            Assert.Contains("label: 0.247 fl oz", products);
+            Assert.Contains("label: 0.237 fl oz", products);
             Assert.DoesNotContain("Vinylester", products);
 
             Assert.Contains("picker: 7/16\"", new PhoneSession().Screen);

@@ -18,7 +18,7 @@ namespace Lormenix.VolumeCalculator.Services
                 denominator /= 2;
             }
 
-            if (denominator > 1)
+            if (denominator > 1 && numerator % denominator != 0)
             {
                 return wholeNumber == 0
                     ? value >= 0

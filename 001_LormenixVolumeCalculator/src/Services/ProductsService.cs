@@ -56,16 +56,22 @@ namespace Lormenix.VolumeCalculator.Services
             }).ToList();
 
             // Every rebuild from either feed pushes the full product list to all observers again.
-            foreach (var observer in _observers) observer.OnNext(_result);
+            lock (_observers)
+            {
+                foreach (var observer in _observers) observer.OnNext(_result);
+            }
         }
 
         public IDisposable Subscribe(IObserver<IEnumerable<Product>> observer)
         {
             var unsubscriber = new Unsubscriber<IEnumerable<Product>>(_observers, observer);
 
-            if (_observers.Contains(observer)) return unsubscriber;
+            lock (_observers)
+            {
+                if (_observers.Contains(observer)) return unsubscriber;
 
-            _observers.Add(observer);
+                _observers.Add(observer);
+            }
 
             if (_result != null) observer.OnNext(_result);
 

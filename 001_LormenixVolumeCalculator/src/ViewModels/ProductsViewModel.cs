@@ -148,11 +148,11 @@ namespace Lormenix.VolumeCalculator.ViewModels
 
             try
             {
-                // Converts millilitres to US fluid ounces when the label is not millilitres.
-                // Example: 10 ml × 0.0351951 ≈ 0.352, shown with three significant digits.
-                AnchorVolume = (AnchorVolumeLbl == AppResources.Prods_Lblml
+                // Converts millilitres to US fluid ounces when the result's query is not metric.
+                // Example: 10 ml × 0.033814 ≈ 0.338, shown with three significant digits.
+                AnchorVolume = (result.Query.MeasurementSystem == Models.Enums.MeasurementSystem.Metric
                     ? result.AnchorML
-                    : result.AnchorML * 0.0351951).ToString("G3");
+                    : result.AnchorML * 0.033814).ToString("G3");
 
                 // Rebuilt on every result so the list always mirrors the latest search rather than
                 // accumulating.

@@ -42,9 +42,12 @@ namespace Lormenix.VolumeCalculator.Services.Caching
 
                 this._result = result;
 
-                foreach (var observer in _observers)
+                lock (_observers)
                 {
-                    observer.OnNext(_result);
+                    foreach (var observer in _observers)
+                    {
+                        observer.OnNext(_result);
+                    }
                 }
             });
         }
@@ -54,10 +57,13 @@ namespace Lormenix.VolumeCalculator.Services.Caching
             var unsubscriber = new Unsubscriber<T>(_observers, observer);
             // Subscribing the same observer twice is a no-op but still returns a working
             // unsubscriber.
-            if (_observers.Contains(observer))
-                return unsubscriber;
+            lock (_observers)
+            {
+                if (_observers.Contains(observer))
+                    return unsubscriber;
 
-            _observers.Add(observer);
+                _observers.Add(observer);
+            }
 
             // A new observer immediately gets the current data if any has loaded.
             if (_result != null)

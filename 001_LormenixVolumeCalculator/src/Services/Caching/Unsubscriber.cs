@@ -19,9 +19,12 @@ namespace Lormenix.VolumeCalculator.Services.Caching
 
         public void Dispose()
         {
-            if (_observers.Contains(_observer))
+            lock (_observers)
             {
-                _observers.Remove(_observer);
+                if (_observers.Contains(_observer))
+                {
+                    _observers.Remove(_observer);
+                }
             }
         }
     }
