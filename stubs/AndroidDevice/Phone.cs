@@ -165,20 +165,14 @@ namespace AndroidDevice
                     Line(button, $"button: {button.Text}", enabled);
                     break;
                 case Image image:
-                    Line(image, $"image: {(image.Source as FileImageSource)?.File ?? (image.Source as UriImageSource)?.Uri?.ToString()}", enabled);
-                    break;
-                case WebView webView:
-                    Line(webView, $"web view: {(webView.Source as HtmlWebViewSource)?.Html ?? (webView.Source as UrlWebViewSource)?.Url}", enabled);
+                    Line(image, $"image: {(image.Source as FileImageSource)?.File}", enabled);
                     break;
                 case ItemsView itemsView:
                     // Each item is made from the template with the item as its BindingContext, as the
                     // renderer makes it when it scrolls into view.
                     foreach (var item in itemsView.ItemsSource ?? new object[0])
                     {
-                        var template = itemsView.ItemTemplate is DataTemplateSelector selector
-                            ? selector.SelectTemplate(item, itemsView)
-                            : itemsView.ItemTemplate;
-                        if (template?.CreateContent() is View view)
+                        if (itemsView.ItemTemplate?.CreateContent() is View view)
                         {
                             view.BindingContext = item;
                             Walk(view);
