@@ -53,7 +53,7 @@ namespace Lormenix.VolumeCalculator.Services
             // Data arrives asynchronously; a Search before both feeds report will throw on null
             // collections, and observers still get a result with the query only.
             productsService.Subscribe(products => { _products = products; });
-            approvalsService.Subscribe(approval => { _approvals = approval; });
+            approvalsService.Subscribe(approvals => { _approvals = approvals; });
         }
 
         public void Search(CalculatorQuery query)
@@ -100,14 +100,14 @@ namespace Lormenix.VolumeCalculator.Services
                 _result.AnchorML = anchorVolume;
                 _result.Items = products.Select(x =>
                 {
-                    var productUsuableVol = x.VolumeML * usageFactor;
+                    var productUsableVol = x.VolumeML * usageFactor;
 
                     var totalRequiredVol = anchorVolume * query.Quantity;
 
                     // Rounded up so partial cartridges count whole. Example: 11.3 ml × 50 = 565 ml
                     // over 270 ml → 3. A waste factor of 1 divides by zero, giving infinity before
                     // the cast.
-                    var requiredQty = (int) Math.Ceiling(totalRequiredVol / productUsuableVol);
+                    var requiredQty = (int) Math.Ceiling(totalRequiredVol / productUsableVol);
                     return new CalculatorResultItem
                     {
                         Product = x,

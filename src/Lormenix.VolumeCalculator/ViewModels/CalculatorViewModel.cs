@@ -482,7 +482,7 @@ namespace Lormenix.VolumeCalculator.ViewModels
                 EmbedmentDepthEnabled = !min.Equals(max);
 
                 // update target value
-                var pref = _embedmentDepth;
+                var previousDepth = _embedmentDepth;
                 // Setting the depth to the minimum and then to the maximum makes sure a change is
                 // raised and EmbedmentDepthStr is rebuilt, even if the old value equals one of the
                 // bounds. If there was no earlier depth, the value ends at the widened maximum.
@@ -490,19 +490,19 @@ namespace Lormenix.VolumeCalculator.ViewModels
                 EmbedmentDepth = MaxEmbedmentDepth;
                 // An earlier depth is kept where it fits the new range and is otherwise clamped to
                 // the nearer bound.
-                if (pref.HasValue)
+                if (previousDepth.HasValue)
                 {
-                    if (pref.Value > MaxEmbedmentDepth)
+                    if (previousDepth.Value > MaxEmbedmentDepth)
                     {
                         EmbedmentDepth = MaxEmbedmentDepth;
                     }
-                    else if (pref.Value < MinEmbedmentDepth)
+                    else if (previousDepth.Value < MinEmbedmentDepth)
                     {
                         EmbedmentDepth = MinEmbedmentDepth;
                     }
                     else
                     {
-                        EmbedmentDepth = pref;
+                        EmbedmentDepth = previousDepth;
                     }
                 }
             }
@@ -622,9 +622,9 @@ namespace Lormenix.VolumeCalculator.ViewModels
                 UpdateAll();
             });
 
-            _approvalsUnsubscribe = _approvalsService.Subscribe(approval =>
+            _approvalsUnsubscribe = _approvalsService.Subscribe(approvals =>
             {
-                _allApprovals = approval;
+                _allApprovals = approvals;
                 UpdateAll();
             });
 
