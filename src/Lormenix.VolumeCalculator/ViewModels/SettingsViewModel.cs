@@ -153,8 +153,7 @@ namespace Lormenix.VolumeCalculator.ViewModels
 
             public override int GetHashCode()
             {
-                var hashCode = (int)MeasurementSystem;
-                return hashCode;
+                return (int)MeasurementSystem;
             }
         }
     }

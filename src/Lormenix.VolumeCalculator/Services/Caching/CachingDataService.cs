@@ -40,7 +40,7 @@ namespace Lormenix.VolumeCalculator.Services.Caching
                 if (result == null)
                     return;
 
-                this._result = result;
+                _result = result;
 
                 lock (_observers)
                 {
